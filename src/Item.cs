@@ -158,7 +158,7 @@ public class Item : MonoBehaviour
         isThrowing = true;
         // A throw carries the item 10 units along local X in 0.7 s, negative when facing left.
         float multi = 10;
-        if (direction == PlayerManager.Direction.LEFT)
+        if (direction == PlayerManager.Direction.Left)
             multi *= -1;
         twThrow = transform.DOLocalMoveX(transform.localPosition.x + multi, 0.7f).OnComplete(() =>
         {
@@ -178,9 +178,9 @@ public class Item : MonoBehaviour
             if (isThrowing)
             {
                 PlayerManager player = other.GetComponent<PlayerManager>();
-                // A flying item is caught only by a player other than the thrower who is FREE;
+                // A flying item is caught only by a player other than the thrower who is Normal;
                 // killing the tween stops the flight.
-                if (playerThrower != player && player.statePlayer == PlayerManager.State.FREE)
+                if (playerThrower != player && player.statePlayer == PlayerManager.StatePlayer.Normal)
                 {
                     Debug.Log("THROW IMPACT");
                     twThrow.Kill();

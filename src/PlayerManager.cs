@@ -163,7 +163,7 @@ public class PlayerManager : MonoBehaviour
     void DoActionHold()
     {
         // Progress needs empty hands, a progressable zone and an item already in it.
-        if (statePlayer == StatePlayer.Normal && overZone != null && overZone.itemMode == Zone.ItemMode.CanProgress && overZone.item != null)
+        if (statePlayer == StatePlayer.Normal && overZone != null && overZone.itemMode == Zone.ItemMode.HOLD && overZone.item != null)
         {
             overZone.ProgressItem();
         }
@@ -230,7 +230,7 @@ public class PlayerManager : MonoBehaviour
                 SoundManager.instance.PlayClip(SoundBank.instance.dropItem);
             }
             //Se estiver em uma zona with null item
-            else if (overZone != null && overZone.itemType == itemTaked.itemType && itemTaked.itemState == Item.State.NORMAL && overZone.item == null)
+            else if (overZone != null && overZone.itemType == itemTaked.itemType && itemTaked.itemState == Item.State.RAW && overZone.item == null)
             {
                 playerAnimator.WithItem(false);
                 overZone.PutItem(itemTaked);
@@ -316,7 +316,7 @@ public class PlayerManager : MonoBehaviour
                 overZone = item;
                 // && binds tighter than ||: either the hand item fits an empty zone, or empty
                 // hands face a filled zone.
-                if (item.item == null && statePlayer == StatePlayer.WithItem && itemTaked.itemType == item.itemType && itemTaked.itemState == Item.State.NORMAL
+                if (item.item == null && statePlayer == StatePlayer.WithItem && itemTaked.itemType == item.itemType && itemTaked.itemState == Item.State.RAW
                     || statePlayer == StatePlayer.Normal  && item.item != null)
                 {
                     buttonAction.SetActive(true);
@@ -324,7 +324,7 @@ public class PlayerManager : MonoBehaviour
             }
             else
             {
-                if (item.item == null && statePlayer == StatePlayer.WithItem && itemTaked.itemType == item.itemType && itemTaked.itemState == Item.State.NORMAL
+                if (item.item == null && statePlayer == StatePlayer.WithItem && itemTaked.itemType == item.itemType && itemTaked.itemState == Item.State.RAW
                     || statePlayer == StatePlayer.Normal && item.item != null)
                 {
                     overZone = item;

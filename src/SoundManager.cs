@@ -156,7 +156,7 @@ public class SoundManager : MonoBehaviour
     }
 
     // Another version of the PlayClip function
-    public int PlayClip(AudioClip c, bool loop)
+    public int PlayClip(AudioClip c, bool loop = false)
     {
         return PlayClip(c, loop, 1f);
     }
