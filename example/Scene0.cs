@@ -101,7 +101,7 @@ public static class Scene0
         effect.AddComponent<FXSettings>().type = type;
         effect.AddComponent<ParticleSystem>();
         effect.AddComponent<Renderer>();
-        effect.AddComponent<SortingLayerRender>();
+        effect.AddComponent<SortingLayerRender>().SortingLayer = "Effects";
         return effect;
     }
 

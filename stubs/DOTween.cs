@@ -93,28 +93,31 @@ namespace DG.Tweening
     {
         static readonly System.Random shake = new System.Random();
 
-        static Tweener Move(Transform target, float duration, Func<Vector3, Vector3> to)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return DOTween.To(target, duration, () =>
             {
-                Vector3 from = target.localPosition, end = to(from);
-                return e => target.localPosition = Vector3.LerpUnclamped(from, end, e);
+                float from = target.localPosition.x;
+                return e => target.localPosition = new Vector3(from + (endValue - from) * e, target.localPosition.y, target.localPosition.z);
             });
-        }
-
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
-        {
-            return Move(target, duration, from => new Vector3(endValue, from.y, from.z));
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return Move(target, duration, from => new Vector3(from.x, endValue, from.z));
+            return DOTween.To(target, duration, () =>
+            {
+                float from = target.localPosition.y;
+                return e => target.localPosition = new Vector3(target.localPosition.x, from + (endValue - from) * e, target.localPosition.z);
+            });
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return Move(target, duration, from => endValue);
+            return DOTween.To(target, duration, () =>
+            {
+                Vector3 from = target.localPosition;
+                return e => target.localPosition = Vector3.LerpUnclamped(from, endValue, e);
+            });
         }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
