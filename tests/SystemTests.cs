@@ -69,6 +69,28 @@ public class SystemTests
     }
 
     [Fact]
+    public void Effects_DelayedTimedAndStoppedOnesReturnToThePool()
+    {
+        Start();
+        Run("1");
+        FXManager fx = FXManager.instance;
+        var pool = fx.fxDictionary[FX_TYPE.SMOKE];
+        fx.PlayDelayed(FX_TYPE.SMOKE, Vector3.zero, 0.5f);
+        fx.PlayDuringTime(FX_TYPE.SMOKE, Vector3.zero, 2);
+        Assert.Equal(1, pool.UsedObjects());
+        Run("40");
+        Assert.Equal(2, pool.UsedObjects());
+        Run("70");
+        Assert.Equal(1, pool.UsedObjects());
+        Run("30");
+        Assert.Equal(0, pool.UsedObjects());
+
+        fx.StopAtEnd(fx.Play(FX_TYPE.SMOKE));
+        fx.Stop(fx.Play(FX_TYPE.SMOKE));
+        Assert.Equal(0, pool.UsedObjects());
+    }
+
+    [Fact]
     public void UpdateManager_FeedsTheFPSCounter()
     {
         Start();
