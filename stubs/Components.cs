@@ -129,10 +129,9 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public List<string> triggers = new List<string>();
+        internal Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        internal List<string> triggers = new List<string>();
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool value) && value; }
         public void SetTrigger(string name) { triggers.Add(name); }
     }
 

@@ -111,22 +111,23 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+        static Tweener To(Transform target, float duration, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue)
         {
             return DOTween.To(target, duration, () =>
             {
-                Vector3 from = target.localPosition;
-                return e => target.localPosition = Vector3.LerpUnclamped(from, endValue, e);
+                Vector3 from = getter();
+                return e => setter(Vector3.LerpUnclamped(from, endValue, e));
             });
+        }
+
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+        {
+            return To(target, duration, () => target.localPosition, v => target.localPosition = v, endValue);
         }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.To(target, duration, () =>
-            {
-                Vector3 from = target.position;
-                return e => target.position = Vector3.LerpUnclamped(from, endValue, e);
-            });
+            return To(target, duration, () => target.position, v => target.position = v, endValue);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -136,11 +137,7 @@ namespace DG.Tweening
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.To(target, duration, () =>
-            {
-                Vector3 from = target.localScale;
-                return e => target.localScale = Vector3.LerpUnclamped(from, endValue, e);
-            });
+            return To(target, duration, () => target.localScale, v => target.localScale = v, endValue);
         }
 
         public static Tweener DOFade(this Image target, float endValue, float duration)

@@ -414,6 +414,7 @@ namespace UnityEngine
             Time.timeScale = 1;
             Time.time = Time.realtimeSinceStartup = fixedTime = 0;
             Input.keys.Clear();
+            Input.last.Clear();
             quit = false;
             Load(scene);
         }
