@@ -108,11 +108,7 @@ namespace UnityEngine
         public int sortingOrder;
     }
 
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite;
-        public Color color = Color.white;
-    }
+    public class SpriteRenderer : Renderer { }
 
     public class Camera : Behaviour
     {

@@ -7,9 +7,9 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum Ease { OutQuad, Linear, InOutSine }
+    public enum Ease { OutQuad, InOutSine }
 
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+    public enum LogBehaviour { ErrorsOnly }
 
     public delegate void TweenCallback();
 
@@ -32,7 +32,6 @@ namespace DG.Tweening
 
         float Evaluate(float t)
         {
-            if (ease == Ease.Linear) return t;
             if (ease == Ease.InOutSine) return (float)(1 - Math.Cos(Math.PI * t)) / 2;
             return t * (2 - t);
         }

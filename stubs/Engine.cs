@@ -19,7 +19,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !Dead(o); }
 
-        public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null, false); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
 
         /// <summary>Copies the whole hierarchy; references inside it point at the copies.</summary>
@@ -74,7 +73,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) { return this == other as Object; }
         public override int GetHashCode() { return id; }
-        public override string ToString() { return name; }
     }
 
     public class GameObject : Object
@@ -179,7 +177,6 @@ namespace UnityEngine
         internal bool awoken, started;
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
         public bool CompareTag(string t) { return gameObject.tag == t; }
     }
@@ -203,9 +200,7 @@ namespace UnityEngine
         internal int frame;
     }
 
-    public class YieldInstruction { }
-
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -247,18 +242,17 @@ namespace UnityEngine
         }
 
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 
-    /// <summary>Copies and defaults the fields that Unity serialises: public or [SerializeField] ones.</summary>
+    /// <summary>Copies and defaults the fields that Unity serialises: the public ones.</summary>
     static class Serializer
     {
         static IEnumerable<FieldInfo> Fields(Type t)
         {
             for (; t != null && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly) yield return f;
+                    if (f.IsPublic && !f.IsInitOnly) yield return f;
         }
 
         static bool IsSerializableClass(Type t)
