@@ -70,9 +70,6 @@ namespace UnityEngine
                         if (c is T t) found.Add(t);
             return found.ToArray();
         }
-
-        public override bool Equals(object other) { return this == other as Object; }
-        public override int GetHashCode() { return id; }
     }
 
     public class GameObject : Object
