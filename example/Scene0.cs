@@ -271,7 +271,7 @@ public static class Scene0
         zone.itemMode = mode;
         zone.speedProgress = 0.5f;
         zone.iconGeo = Go("iconGeo", go.transform).transform;
-        zone.geoItem = zone.iconGeo;
+        zone.geoItem = Go("geoItem", go.transform, 0, 0.5f).transform;
         zone.icon = Go("icon", go.transform).AddComponent<SpriteRenderer>();
         zone.completeItemFX = Go("fx", go.transform).AddComponent<ParticleSystem>();
     }

@@ -164,6 +164,7 @@ public class Item : MonoBehaviour
         {
             isThrowing = false;
             onFloor = true;
+            GameManager.instance.gameDirector.gameScene.listItemsOnFloor.Add(this);
         });
     }
 

@@ -131,6 +131,16 @@ public class PlayerManager : MonoBehaviour
         // The item is parented to the spine's item anchor, so it follows the animation.
         itemTaked.Take(spinePlayer.geoItem);
         GameManager.instance.gameDirector.gameScene.listItemsOnFloor.Remove(item);
+        // The taken item's collider is switched off, so no trigger exit tells another player who
+        // stood over it that it is gone.
+        foreach (PlayerManager playerManager in GameManager.instance.gameDirector.gameScene.listPlayers)
+        {
+            if (playerManager.overItem == item)
+            {
+                playerManager.overItem = null;
+                playerManager.buttonAction.SetActive(false);
+            }
+        }
     }
 
     public void SetStun(bool doStun, bool withMove, Vector3 pos)
@@ -387,6 +397,7 @@ public class PlayerManager : MonoBehaviour
         else if (other.CompareTag("ItemLine"))
         {
             isOnItemLine = false;
+            overItem = null;
             buttonAction.SetActive(false);
         }
     }

@@ -40,7 +40,7 @@ public class Zone : MonoBehaviour {
 
     public void PutItem(Item item) {
         this.item = item;
-        this.item.transform.parent = iconGeo.transform;
+        this.item.transform.parent = geoItem.transform;
         this.item.transform.localPosition = Vector3.zero;
         this.item.transform.localEulerAngles = Vector3.zero;
         this.item.transform.localScale = Vector3.one;

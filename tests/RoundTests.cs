@@ -111,6 +111,28 @@ public class RoundTests
     }
 
     [Fact]
+    public void Carry_NothingIsPickedUpOnceTheLineIsLeftOrTheOtherPlayerTookTheItem()
+    {
+        Round();
+        Walk(0, -4, 3.2f);
+        for (int i = 0; i < 600 && !OnLine().Any(item => Math.Abs(item.transform.position.x + 4) < 0.2f); i++) Run("0");
+        Walk(0, -4, 1);
+        Tap(0);
+        Assert.Equal(PlayerManager.StatePlayer.Normal, P(0).statePlayer);
+
+        Walk(0, -4, 0);
+        Item dropped = Give(0, Item.ItemType.DESIGN);
+        Tap(0);
+        Walk(1, -3.5f, 0);
+        Tap(1);
+        Assert.Same(dropped, P(1).itemTaked);
+        Walk(1, 0, 0);
+        Tap(0);
+        Assert.Same(dropped, P(1).itemTaked);
+        Assert.Equal(PlayerManager.StatePlayer.Normal, P(0).statePlayer);
+    }
+
+    [Fact]
     public void Throw_TheOtherPlayerCatchesAndABorderRemovesIt()
     {
         Round();
@@ -135,6 +157,7 @@ public class RoundTests
         Tap(0);
         Zone concepts = ZoneOf(Item.ItemType.CONCEPTS);
         Assert.Same(item, concepts.item);
+        Assert.Same(concepts.geoItem, item.transform.parent);
         Run("120");
         Assert.Equal(Item.ItemType.CONCEPTS, item.itemType);
 
@@ -215,12 +238,18 @@ public class RoundTests
     public void Quakes_StunMoveBackCutTheLineThenResume()
     {
         Round();
+        Item thrown = Give(0, Item.ItemType.MUSIC);
+        Run("40 S");
+        Tap(0, 2);
+        Run("60");
+        Assert.True(thrown.onFloor);
         Run("10 W");
         Director.gameTime = 80.5f;
         Run("60");
         Assert.Equal(GameDirector.GameState.Prelude, Director.gameState);
         Assert.Equal(PlayerManager.StatePlayer.Stun, P(0).statePlayer);
         Run("180");
+        Assert.True(thrown == null);
         Assert.Equal(0, P(0).transform.position.y, 2);
         Assert.True(Scene.itemLineManager.deadZoneHard.activeSelf);
         Assert.True(Scene.imageLeftCut.activeSelf && Scene.imageRightCut.activeSelf);
