@@ -83,7 +83,7 @@ public class SoundManager : MonoBehaviour
         oldVolume[i] = sources[i].volume;
         newVolume[i] = newVol;
         transitionStart[i] = Time.time;
-        transitionTime[i] = time;
+        transitionTime[i] = Mathf.Max(time, .00001f);
     }
 
     public void SetVolumeAll(float newVol)
@@ -125,7 +125,7 @@ public class SoundManager : MonoBehaviour
                 oldVolume[i] = s.volume;
                 newVolume[i] = newVol;
                 transitionStart[i] = Time.time;
-                transitionTime[i] = time;
+                transitionTime[i] = Mathf.Max(time, .00001f);
             }
         }
     }
@@ -173,6 +173,7 @@ public class SoundManager : MonoBehaviour
                 {
                     sources[i].clip = c;
                     sources[i].loop = loop;
+                    sources[i].pitch = 1f;
                     sources[i].Play();
                     SetVolume(i, 1f);
                     return i;
