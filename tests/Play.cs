@@ -54,6 +54,12 @@ static class Play
         return UnityEngine.Object.FindObjectsOfType<Item>().Where(i => i.transform.parent == Scene.itemLineManager.geoItem).ToArray();
     }
 
+    /// <summary>Lets frames pass, ten seconds at most, until a line item is within 0.2 of x.</summary>
+    public static void WaitForLineItemAt(float x)
+    {
+        for (int i = 0; i < 600 && !OnLine().Any(item => Math.Abs(item.transform.position.x - x) < 0.2f); i++) Run("0");
+    }
+
     /// <summary>Puts a new item of that kind in a player's hands, as a catch does.</summary>
     public static Item Give(int player, Item.ItemType type, Item.State state = Item.State.RAW)
     {

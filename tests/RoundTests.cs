@@ -86,7 +86,7 @@ public class RoundTests
     {
         Round();
         Walk(0, -4, 3.2f);
-        for (int i = 0; i < 600 && !OnLine().Any(item => Math.Abs(item.transform.position.x + 4) < 0.2f); i++) Run("0");
+        WaitForLineItemAt(-4);
         Tap(0);
         Item taken = P(0).itemTaked;
         Assert.Equal(PlayerManager.StatePlayer.WithItem, P(0).statePlayer);
@@ -115,7 +115,7 @@ public class RoundTests
     {
         Round();
         Walk(0, -4, 3.2f);
-        for (int i = 0; i < 600 && !OnLine().Any(item => Math.Abs(item.transform.position.x + 4) < 0.2f); i++) Run("0");
+        WaitForLineItemAt(-4);
         Walk(0, -4, 1);
         Tap(0);
         Assert.Equal(PlayerManager.StatePlayer.Normal, P(0).statePlayer);
